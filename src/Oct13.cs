@@ -1,0 +1,89 @@
+using System;
+using NaughtyAttributes;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityHawk;
+using Random = UnityEngine.Random;
+
+[ExecuteInEditMode]
+public class Oct13 : MonoBehaviour
+{
+	public Emulator emulator;
+
+	public Material mat;
+	
+	[SerializeField, Readonly]
+	float seed;
+	public float seedBase = 30000;
+
+	
+	public TextMeshProUGUI text;
+	[SerializeField, ReadOnly]
+	string _text;
+	string[] _lines = new[]
+	{
+		"",
+		"Certain kinds of stimulation",
+		"Which in the past you found captivating enough to pursue at some expense",
+		"Through many repetitions over a long period of time",
+		"Eventually lose their appeal",
+		"",
+	};
+	
+	void OnEnable()
+	{
+		emulator.RegisterLuaCallback("SetPlayerXZ", arg =>
+		{
+			var ss = arg.Split(',');
+			var x = float.Parse(ss[0]);
+			var y = float.Parse(ss[1]);
+			// Tiny scale keeps the product of the two coordinates small; either coordinate at zero
+			// gives zero.
+			seed = .0000001f * x * y;
+			return "";
+		});
+
+		text.text = "";
+		var test = 0;
+		emulator.RegisterLuaCallback("ZombieAttackEnd", arg =>
+		{
+			// Each attack end bumps the counter; halving makes a new line show every second end
+			// (1→0, 2→1, 3→1, 4→2), clamped to the last line.
+			var index = ++test;
+			index /= 2;
+			index = Mathf.Min(index, _lines.Length - 1);
+			_text = _lines[index];
+			Debug.Log("ZombieAttackEnd");
+			return "";
+		});
+
+	}
+
+
+	void Update()
+	{
+		mat.SetFloat("_NoiseSeed", seedBase + seed);
+		text.text = _text;
+	}
+}
+
+
+
+public class InvertibleMaskRawImage : RawImage
+{
+	public bool invert = true;
+
+	public override Material materialForRendering
+	{
+		get
+		{
+			// Each read creates a new material copy so the stencil override leaves the shared
+			// material unchanged.
+			var material = Instantiate(base.materialForRendering);
+			// NotEqual draws outside the stencil area, inverting the mask.
+			material.SetInt("_StencilComp", invert ? (int) UnityEngine.Rendering.CompareFunction.NotEqual : (int) UnityEngine.Rendering.CompareFunction.Equal);
+			return material;
+		}
+	}
+}
