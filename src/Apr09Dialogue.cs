@@ -98,7 +98,7 @@ public class Apr09Dialogue : MonoBehaviour
         if (prevLineIndex != lineIndex)
         {
             // delay appearance of text
-            Utility.SetTimeout(this, () => SetDialogue(dialogue), prevLineIndex == -1 ? preDelay : postDelay);
+            this.DoAfterInterval(prevLineIndex == -1 ? preDelay : postDelay, () => SetDialogue(dialogue));
             prevLineIndex = lineIndex;
         }
     }

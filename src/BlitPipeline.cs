@@ -24,6 +24,10 @@ public class BlitPipeline : MonoBehaviour
             RenderTexture dst = (i % 2 == 0) ? target : temp;
             Graphics.Blit(src, dst, materials[i]);
         }
-        Graphics.CopyTexture(temp, target);
+        // An even count ends in temp, so the last stage is copied into target.
+        if (materials.Length % 2 == 0)
+        {
+            Graphics.CopyTexture(temp, target);
+        }
     }
 }

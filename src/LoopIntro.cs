@@ -10,5 +10,9 @@ public class LoopIntro : MonoBehaviour
     void Update()
     {
         var frame = emulator.CurrentFrame;
+        if (frame >= loopAtFrame)
+        {
+            emulator.Restart();
+        }
     }
 }

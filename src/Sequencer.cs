@@ -54,7 +54,7 @@ public class Sequencer : MonoBehaviour
 	void OnPrepared(int i)
 	{
 		currentIndex = i;
-		Utility.SetTimeout(this, SoloCurrent, loadDelay);
+		this.DoAfterInterval(loadDelay, SoloCurrent);
 	}
 
 	void SoloCurrent()
