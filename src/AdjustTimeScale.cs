@@ -31,8 +31,9 @@ public class AdjustTimeScale : MonoBehaviour
         }
         else if (Input.GetAxis("Mouse ScrollWheel") < 0f)
         {
-            // Scroll down only subtracts from 0.2 upward, so the lowest scale is about 0.1.
-            if (Time.timeScale >= 0.2f)
+            // Scroll down only subtracts from half a step above 0.1, so the lowest scale is about 0.1
+            // even after the 0.1 steps have drifted below 0.2.
+            if (Time.timeScale >= 0.15f)
             {
                 Time.timeScale -= 0.1f;
             }
