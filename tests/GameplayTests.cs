@@ -41,7 +41,7 @@ public class GameplayTests : SceneTest
             Input.TurnWheel(1);
             Engine.Frame();
         }
-        Assert.Equal(1f, Time.timeScale, 3);
+        Assert.Equal((1f, 0.02f), (Time.timeScale, Time.fixedDeltaTime));
     }
 
     Apr09Audio PitchWalk(float targetPitch)
@@ -98,9 +98,9 @@ public class GameplayTests : SceneTest
     public void DialogueShowsTheNpcsLineAfterThePreDelay()
     {
         var dialogue = Dialogue(Apr09Dialogue.Language.English);
-        Engine.Frame(0.5f);
-        Assert.False(dialogue.textPanel.activeSelf);
         Engine.Frames(2, 0.5f);
+        Assert.False(dialogue.textPanel.activeSelf);
+        Engine.Frame(0.5f);
         Assert.True(dialogue.textPanel.activeSelf);
         Assert.Equal(("Hello", 17f), (dialogue.text.text, dialogue.text.fontSize));
     }

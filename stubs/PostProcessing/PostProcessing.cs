@@ -19,7 +19,6 @@ namespace UnityEngine.Rendering.PostProcessing
 
     public abstract class PostProcessEffectRenderer<T> where T : PostProcessEffectSettings
     {
-        public T settings;
         public abstract void Render(PostProcessRenderContext context);
     }
 

@@ -9,7 +9,7 @@ using UnityEngine;
 
 namespace UnityHawk
 {
-    public enum Controller { P1, P2 }
+    public enum Controller { P1 }
 
     public struct InputEvent
     {
