@@ -24,6 +24,11 @@ public class Apr09Audio : MonoBehaviour
         action.action.performed += OnPress;
     }
 
+    private void OnDestroy()
+    {
+        action.action.performed -= OnPress;
+    }
+
     private void OnPress(InputAction.CallbackContext ctx)
     {
         float delta = Random.Range(minDelta, maxDelta);

@@ -1,3 +1,4 @@
+using System.Linq;
 using NaughtyAttributes;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -78,11 +79,12 @@ public class Apr09Dialogue : MonoBehaviour
         } else if (_script.ContainsKey(npcId))
         {
             // Each npc id key holds "chinese" and "english" arrays of lines, indexed by lineIndex.
+            // With no line active (-1) or past the last line, nothing is shown.
             var speech = language == Language.Chinese
                 ? _script[npcId]["chinese"]
                 : _script[npcId]["english"];
-            var line = speech[lineIndex];
-            dialogue = $"{line}";
+            var line = speech.ElementAtOrDefault(lineIndex);
+            dialogue = line == null ? null : $"{line}";
         } else
         {
             Debug.LogError("No dialogue for npc " + npcId);

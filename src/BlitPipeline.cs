@@ -14,6 +14,11 @@ public class BlitPipeline : MonoBehaviour
         temp = new RenderTexture(target);
     }
 
+    void OnDisable()
+    {
+        DestroyImmediate(temp);
+    }
+
     void Update()
     {
         for (int i = 0; i < materials.Length; ++i)

@@ -131,7 +131,7 @@ public class GeoToolsController : MonoBehaviour
                      geotools.WriteSigned(cursorYAddr, cursorValOffset + clampedCursorY, 2);
                  }
              });
-             // Stroke i starts at strokesArrayAddr + i * 0x14; only its first 4 bytes are watched.
+             // Stroke i starts at strokesArrayAddr + i * 0x14; its first two words are watched.
              // idx is copied so each closure keeps its own index.
              for (int i = 0; i < MaxStrokes; i++) 
              {
@@ -139,6 +139,10 @@ public class GeoToolsController : MonoBehaviour
                  geotools.WatchSigned(strokesArrayAddr + i*strokeStructSize, 4, false, null, val =>
                  {
                      strokeData[idx * 2] = val;
+                 });
+                 geotools.WatchSigned(strokesArrayAddr + i*strokeStructSize + 4, 4, false, null, val =>
+                 {
+                     strokeData[idx * 2 + 1] = val;
                  });
              }
          };
@@ -192,7 +196,8 @@ public class GeoToolsController : MonoBehaviour
         // A fresh map each frame, so presses reflect only this frame's stroke data.
         currentPresses = new();
         
-        for (int strokeIdx = 0; strokeIdx < nStrokes; strokeIdx++)
+        // Only the first MaxStrokes strokes are watched.
+        for (int strokeIdx = 0; strokeIdx < Mathf.Min(nStrokes, MaxStrokes); strokeIdx++)
         {
             var dz = strokeData[strokeIdx * 2];
             var dw = strokeData[strokeIdx * 2+1];
@@ -202,12 +207,12 @@ public class GeoToolsController : MonoBehaviour
             {
                 bool isPressed = (combined & (1L << bit)) != 0;
                 // Example with 12 inputs and 2 emulators: stroke 1, bit 5 gives id 69. That is
-                // input 69 % 12 = 9 ("R1") on emulator 69 / 12 % 2 = 1. Later ids overwrite
-                // earlier ones for the same key.
+                // input 69 % 12 = 9 ("R1") on emulator 69 / 12 % 2 = 1. A key is pressed when any
+                // of its ids is set.
                 int id = strokeIdx * 64 + bit;
                 var fpsIdx = id / inputs.Length % fpsEmulators.Length;
                 var inputIdx = id % inputs.Length;
-                currentPresses[(fpsIdx, inputs[inputIdx])] = isPressed;
+                if (isPressed) currentPresses[(fpsIdx, inputs[inputIdx])] = true;
             }
         }
 

@@ -23,8 +23,8 @@ public class LineDrawer : MonoBehaviour
         // Ensure each line start has a LineRenderer
         foreach (var line in lines)
         {
-            // The renderer lives on the start transform. Lines added after enabling only get one
-            // on the next OnEnable.
+            // The renderer lives on the start transform. Lines added after enabling get one in
+            // Update.
             if (!line.start.GetComponent<LineRenderer>())
             {
                 line.start.gameObject.AddComponent<LineRenderer>();
@@ -37,6 +37,7 @@ public class LineDrawer : MonoBehaviour
         foreach (var line in lines)
         {
             var lr = line.start.GetComponent<LineRenderer>();
+            if (!lr) lr = line.start.gameObject.AddComponent<LineRenderer>();
             lr.SetPositions(new[] {line.start.position, line.end.position});
 
             // Width and material are applied every frame, so inspector changes show at once.

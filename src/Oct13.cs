@@ -13,7 +13,7 @@ public class Oct13 : MonoBehaviour
 
 	public Material mat;
 	
-	[SerializeField, Readonly]
+	[SerializeField, ReadOnly]
 	float seed;
 	public float seedBase = 30000;
 
@@ -73,14 +73,22 @@ public class Oct13 : MonoBehaviour
 public class InvertibleMaskRawImage : RawImage
 {
 	public bool invert = true;
+	Material _baseMaterial;
+	Material _material;
 
 	public override Material materialForRendering
 	{
 		get
 		{
-			// Each read creates a new material copy so the stencil override leaves the shared
-			// material unchanged.
-			var material = Instantiate(base.materialForRendering);
+			// A new copy is made only when the base material changes, replacing the old one, so the
+			// stencil override leaves the shared material unchanged.
+			if (_material == null || _baseMaterial != base.materialForRendering)
+			{
+				if (_material != null) DestroyImmediate(_material);
+				_baseMaterial = base.materialForRendering;
+				_material = Instantiate(_baseMaterial);
+			}
+			var material = _material;
 			// NotEqual draws outside the stencil area, inverting the mask.
 			material.SetInt("_StencilComp", invert ? (int) UnityEngine.Rendering.CompareFunction.NotEqual : (int) UnityEngine.Rendering.CompareFunction.Equal);
 			return material;

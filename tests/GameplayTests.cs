@@ -88,7 +88,13 @@ public class GameplayTests : SceneTest
         (dialogue.preDelay, dialogue.postDelay) = (1, 2);
         Activate(dialogue);
         Engine.Frame();
+        var (stderr, errors) = (System.Console.Error, new System.IO.StringWriter());
+        System.Console.SetError(errors);
         dialogue.emulator.CallMethod("SetNpcId", "7");
+        // No line is active yet, so nothing is looked up.
+        Engine.Frame();
+        System.Console.SetError(stderr);
+        Assert.DoesNotContain("Exception", errors.ToString());
         dialogue.emulator.CallMethod("SetCharCount", "40");
         dialogue.emulator.CallMethod("SetCharCount", "3");
         return dialogue;
@@ -103,6 +109,12 @@ public class GameplayTests : SceneTest
         Engine.Frame(0.5f);
         Assert.True(dialogue.textPanel.activeSelf);
         Assert.Equal(("Hello", 17f), (dialogue.text.text, dialogue.text.fontSize));
+        dialogue.emulator.CallMethod("SetCharCount", "1");
+        Engine.Frames(5, 0.5f);
+        // A drop past the last line hides the panel.
+        dialogue.emulator.CallMethod("SetCharCount", "0");
+        Engine.Frames(5, 0.5f);
+        Assert.False(dialogue.textPanel.activeSelf);
     }
 
     [Fact]

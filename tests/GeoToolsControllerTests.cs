@@ -33,14 +33,17 @@ public class GeoToolsControllerTests : SceneTest
     [Fact]
     public void StrokeBitsPressTheirButtonsAndReleaseTheRest()
     {
-        geotools.WriteSigned(0x97230, 1, 4);
+        // More strokes than the 50 watched; the later zero strokes must not release earlier presses.
+        geotools.WriteSigned(0x97230, 60, 4);
         // Stroke 0's first word is the mask's high half: its bit 8 is id 40 (fps1 "X"), bit 16 id 48 (fps0 "D-Pad Up").
         geotools.WriteSigned(0x145A68, 1 << 8 | 1 << 16, 4);
+        // Its second word is the low half: bit 4 is id 4 (fps0 "X").
+        geotools.WriteSigned(0x145A68 + 4, 1 << 4, 4);
         Engine.Frames(2);
-        Assert.Equal((1, 1, 0), (Held(1, "X"), Held(0, "D-Pad Up"), Held(0, "X")));
+        Assert.Equal((1, 1, 1, 0), (Held(1, "X"), Held(0, "D-Pad Up"), Held(0, "X"), Held(1, "D-Pad Up")));
         geotools.WriteSigned(0x145A68, 0, 4);
         Engine.Frames(2);
-        Assert.Equal(0, Held(1, "X"));
+        Assert.Equal((0, 1), (Held(1, "X"), Held(0, "X")));
     }
 
     [Fact]

@@ -120,6 +120,7 @@ public class VisualTests : SceneTest
         var image = new GameObject().AddComponent<InvertibleMaskRawImage>();
         image.material = Mat("mask");
         Assert.Equal((int)CompareFunction.NotEqual, image.materialForRendering.GetInt("_StencilComp"));
+        Assert.Same(image.materialForRendering, image.materialForRendering);
         image.invert = false;
         Assert.Equal((int)CompareFunction.Equal, image.materialForRendering.GetInt("_StencilComp"));
         Assert.Equal(0, image.material.GetInt("_StencilComp"));

@@ -15,6 +15,9 @@ namespace UnityEngine
 
         public static implicit operator bool(Object o) => o is not null;
 
+        // Nothing is rendered, so there is nothing to free.
+        public static void DestroyImmediate(Object obj) { }
+
         public static T Instantiate<T>(T original) where T : Object =>
             original is Material material ? (T)(Object)new Material(material) : (T)original.MemberwiseClone();
     }
