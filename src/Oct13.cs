@@ -82,10 +82,11 @@ public class InvertibleMaskRawImage : RawImage
 		{
 			// A new copy is made only when the base material changes, replacing the old one, so the
 			// stencil override leaves the shared material unchanged.
-			if (_material == null || _baseMaterial != base.materialForRendering)
+			var baseMaterial = base.materialForRendering;
+			if (_material == null || _baseMaterial != baseMaterial)
 			{
 				if (_material != null) DestroyImmediate(_material);
-				_baseMaterial = base.materialForRendering;
+				_baseMaterial = baseMaterial;
 				_material = Instantiate(_baseMaterial);
 			}
 			var material = _material;
