@@ -1,3 +1,4 @@
+using NaughtyAttributes;
 using UnityEngine;
 
 [RequireComponent(typeof(Collider))]
@@ -8,7 +9,7 @@ public class ClickableSphere : MonoBehaviour
 
     public Fragment target;
 
-    [SerializeField][Readonly]
+    [SerializeField][ReadOnly]
     bool isHovering;
 
     void Start()

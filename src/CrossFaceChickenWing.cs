@@ -1,3 +1,4 @@
+using NaughtyAttributes;
 using UnityEngine;
 using UnityHawk;
 
@@ -7,7 +8,7 @@ using UnityHawk;
 public class CrossFaceChickenWing : MonoBehaviour {
     public Emulator[] emulators;
     public GameObject[] texts;
-    [SerializeField][Readonly] private int prevI;
+    [SerializeField][ReadOnly] private int prevI;
     public int currentI;
     // Start is called once before the first execution of Update after the MonoBehaviour is created
     void Start()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using NaughtyAttributes;
 using UnityEngine;
 using UnityHawk;
 
@@ -86,11 +87,11 @@ public class GeoToolsController : MonoBehaviour
     private int screenWidth = 350;
     private int screenHeight = 240;
 
-    [SerializeField] [Readonly] private int nStrokes = 0;
-    [SerializeField] [Readonly] private int cursorX = 0;
-    [SerializeField] [Readonly] private int cursorY = 0;
+    [SerializeField] [ReadOnly] private int nStrokes = 0;
+    [SerializeField] [ReadOnly] private int cursorX = 0;
+    [SerializeField] [ReadOnly] private int cursorY = 0;
 
-    [SerializeField] [Readonly] private FpsState[] fpsStates;
+    [SerializeField] [ReadOnly] private FpsState[] fpsStates;
     
     /// <summary>
     /// Update indexes fpsTransforms and fpsInitialPositions by emulator index, so each needs at

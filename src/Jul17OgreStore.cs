@@ -1,3 +1,4 @@
+using NaughtyAttributes;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityHawk;
@@ -7,7 +8,7 @@ public class Jul17OgreStore : MonoBehaviour {
     public Emulator emulator;
     public RawImage targetImage;
     public SerializableDictionary<int, Texture> itemImages;
-    [SerializeField][Readonly] private int selectedItemId;
+    [SerializeField][ReadOnly] private int selectedItemId;
 
     private void OnEnable()
     {
