@@ -200,10 +200,10 @@ public class GeoToolsController : MonoBehaviour
         // Only the first MaxStrokes strokes are watched.
         for (int strokeIdx = 0; strokeIdx < Mathf.Min(nStrokes, MaxStrokes); strokeIdx++)
         {
-            var dz = strokeData[strokeIdx * 2];
-            var dw = strokeData[strokeIdx * 2+1];
-            // Masking dw stops a negative int from sign-extending into the high 32 bits.
-            long combined = ((long)dz << 32) | (dw & 0xFFFFFFFF);
+            var high = strokeData[strokeIdx * 2];
+            var low = strokeData[strokeIdx * 2+1];
+            // Masking low stops a negative int from sign-extending into the high 32 bits.
+            long combined = ((long)high << 32) | (low & 0xFFFFFFFF);
             for (int bit = 0; bit < 64; bit++)
             {
                 bool isPressed = (combined & (1L << bit)) != 0;
