@@ -35,22 +35,22 @@ public class Oct13 : MonoBehaviour
 	{
 		emulator.RegisterLuaCallback("SetPlayerXZ", arg =>
 		{
-			var ss = arg.Split(',');
-			var x = float.Parse(ss[0]);
-			var y = float.Parse(ss[1]);
+			var coords = arg.Split(',');
+			var x = float.Parse(coords[0]);
+			var z = float.Parse(coords[1]);
 			// Tiny scale keeps the product of the two coordinates small; either coordinate at zero
 			// gives zero.
-			seed = .0000001f * x * y;
+			seed = .0000001f * x * z;
 			return "";
 		});
 
 		text.text = "";
-		var test = 0;
+		var attackEndCount = 0;
 		emulator.RegisterLuaCallback("ZombieAttackEnd", arg =>
 		{
 			// Each attack end bumps the counter; halving makes a new line show every second end
 			// (1→0, 2→1, 3→1, 4→2), clamped to the last line.
-			var index = ++test;
+			var index = ++attackEndCount;
 			index /= 2;
 			index = Mathf.Min(index, _lines.Length - 1);
 			_text = _lines[index];
@@ -89,10 +89,9 @@ public class InvertibleMaskRawImage : RawImage
 				_baseMaterial = baseMaterial;
 				_material = Instantiate(_baseMaterial);
 			}
-			var material = _material;
 			// NotEqual draws outside the stencil area, inverting the mask.
-			material.SetInt("_StencilComp", invert ? (int) UnityEngine.Rendering.CompareFunction.NotEqual : (int) UnityEngine.Rendering.CompareFunction.Equal);
-			return material;
+			_material.SetInt("_StencilComp", invert ? (int) UnityEngine.Rendering.CompareFunction.NotEqual : (int) UnityEngine.Rendering.CompareFunction.Equal);
+			return _material;
 		}
 	}
 }
