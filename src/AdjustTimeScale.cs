@@ -26,7 +26,7 @@ public class AdjustTimeScale : MonoBehaviour
             {
                 // Repeated 0.1 float steps pick up rounding error, so the label rounds to 2
                 // places.
-                textMesh.text = "Time Scale : " + System.Math.Round((double)Time.timeScale, 2).ToString();
+                textMesh.text = "Time Scale : " + System.Math.Round(Time.timeScale, 2).ToString();
             }
         }
         else if (Input.GetAxis("Mouse ScrollWheel") < 0f)
@@ -40,7 +40,7 @@ public class AdjustTimeScale : MonoBehaviour
             Time.fixedDeltaTime = 0.02f * Time.timeScale;
             if (textMesh != null)
             {
-                textMesh.text = "Time Scale : " + System.Math.Round((double)Time.timeScale, 2).ToString();
+                textMesh.text = "Time Scale : " + System.Math.Round(Time.timeScale, 2).ToString();
             }
         }
     }

@@ -22,7 +22,7 @@ public class PlayerYTextScroller : MonoBehaviour
             playerY = float.Parse(yStr);
             // playerY 0 gives scrollT 0, -8600 gives 1 and -4300 gives 0.5. Values outside that
             // range clamp.
-            scrollT = Mathf.InverseLerp(0, endY, playerY);
+            scrollT = Mathf.InverseLerp(beginningY, endY, playerY);
             return "xyz";
         });
     }
